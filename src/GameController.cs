@@ -54,3 +54,13 @@ class sortObjects : IComparer   {
 		return 0;
 	}
 }
+
+/// <summary>
+/// The round's state, on the object tagged "GameController".
+/// </summary>
+public class GameController : MonoBehaviour {
+
+	public bool isGameStarted;
+	public bool isGameOver;
+	public bool isGameCompleted;
+}
