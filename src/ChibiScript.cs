@@ -71,12 +71,12 @@ public class ChibiScript : MonoBehaviour {
 				hit.gameObject.layer = 13;
 			}
 			//else He will steal me
-			else if (hitOwnerFollowersCount < ownerFollowersCount) {
+			else if (hitOwnerFollowersCount > ownerFollowersCount) {
 				
 				gameObject.tag = hit.gameObject.tag;
 				transform.GetChild (0).gameObject.GetComponent<Renderer> ().material = hit.gameObject.transform.GetChild (0).gameObject.GetComponent<Renderer> ().material;
 				owner = hit.gameObject.GetComponent<ChibiScript> ().owner;
-				hit.gameObject.layer = 12;
+				gameObject.layer = 12;
 			}
 
 		}
@@ -93,12 +93,12 @@ public class ChibiScript : MonoBehaviour {
 				hit.gameObject.transform.GetChild (0).gameObject.GetComponent<Renderer> ().material = transform.GetChild (0).gameObject.GetComponent<Renderer> ().material;
 				hit.gameObject.GetComponent<ChibiScript> ().owner = owner;
 				hit.gameObject.layer = 12;
-			} else if (hitOwnerFollowersCount < ownerFollowersCount) {
+			} else if (hitOwnerFollowersCount > ownerFollowersCount) {
 
 				gameObject.tag = hit.gameObject.tag;
 				transform.GetChild (0).gameObject.GetComponent<Renderer> ().material = hit.gameObject.transform.GetChild (0).gameObject.GetComponent<Renderer> ().material;
 				owner = hit.gameObject.GetComponent<ChibiScript> ().owner;
-				hit.gameObject.layer = 13;
+				gameObject.layer = 13;
 
 			}
 

@@ -119,6 +119,24 @@ public class JobTests {
 		Assert.Equal (6.5f, follower.transform.position.z, 0.01f);
 	}
 
+	[Theory]
+	[InlineData (3, 1, true, "Me")]
+	[InlineData (3, 1, false, "Me")]
+	[InlineData (1, 3, true, "EnemyF1")]
+	[InlineData (1, 3, false, "EnemyF1")]
+	[InlineData (2, 2, true, null)]
+	public void Clash (int mine, int theirs, bool mineMoves, string winner) {
+		EnemyScript rival = Rival (20);
+		ChibiScript me = Chibi ("Me", 13, 20, 0, player.gameObject), enemy = Chibi ("EnemyF1", 12, 20, 0.5f, rival.gameObject);
+		player.followers = mine;
+		rival.followers = theirs;
+		(mineMoves ? me : enemy).GetComponent<CharacterController> ().SimpleMove (Vector3.forward);
+		foreach (ChibiScript chibi in new[] { me, enemy }) {
+			string side = winner ?? (chibi == me ? "Me" : "EnemyF1");
+			Assert.Equal ((side, side == "Me" ? 13 : 12, side == "Me" ? player.gameObject : rival.gameObject), (chibi.gameObject.tag, chibi.gameObject.layer, chibi.owner));
+		}
+	}
+
 	[Fact]
 	public void RivalCrowdSize () {
 		EnemyScript rival = Rival (20);
