@@ -20,10 +20,6 @@ public class ChibiScript : MonoBehaviour {
 	
 	void Update () {
 
-		// The controller is looked up every frame but not used further here.
-		GameObject gamecontroller = GameObject.FindGameObjectWithTag ("GameController");
-
-		
 		if (transform.position.y < -10) {
 			transform.position=ResetPos;
 		}
